@@ -6,8 +6,8 @@ public class BombArrowItem : Item
     public override void Affect(bool isRecyle)
     {
         AudioManager.instance.AudioPlayerAction(AudioManager.instance.playerTakeItem, false, true);
-        // HUD timer only in Game mode; the bomb flag is set in every mode.
-        if (Manager.instance.mode == Manager.Mode.Game)
+        // HUD timer only in Endless mode; the bomb flag is set in every mode.
+        if (Manager.instance.mode == Mode.Endless)
         {
             UIManager.instance.ActiveEffectBombArrow(duration);
         }

@@ -156,7 +156,7 @@ public class DataManager : MonoBehaviour
     {
         if (Manager.instance.isGameRun)
         {
-            if (Manager.instance.mode == Mode.EndLess)
+            if (Manager.instance.mode == Mode.Endless)
             {
                 UIManager.instance.SetDistanceText();
 
@@ -187,7 +187,7 @@ public class DataManager : MonoBehaviour
                 // Spawn deep and upper platforms
                 if (!isCountDeep)
                 {
-                    deepRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.DEEP].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.DEEP].maxRandomTime);
+                    deepRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Deep].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Deep].maxRandomTime);
                     startTimeDeep = 0;
                     isCountDeep = true;
                 }
@@ -204,13 +204,13 @@ public class DataManager : MonoBehaviour
                         // Random.Range with int bounds never returns the maximum: minCount 2 and
                         // maxCount 5 give a gap of 2, 3 or 4 tiles. Gaps have no probabilityAppear
                         // roll, so one is drawn every time this timer ends.
-                        deepCount = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.DEEP].minCount, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.DEEP].maxCount);
+                        deepCount = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Deep].minCount, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Deep].maxCount);
                     }
                 }
 
                 if (!isCountPlatform2)
                 {
-                    platform2Rd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.PLATFORM2].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.PLATFORM2].maxRandomTime);
+                    platform2Rd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Platform2].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Platform2].maxRandomTime);
                     startTimePlatform2 = 0;
                     isCountPlatform2 = true;
                 }
@@ -221,16 +221,16 @@ public class DataManager : MonoBehaviour
                     {
                         isCountPlatform2 = false;
                         float rate = UnityEngine.Random.Range(0f, 1f);
-                        if (rate < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.PLATFORM2].probabilityAppear)
+                        if (rate < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Platform2].probabilityAppear)
                         {
-                            platform2Count = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.PLATFORM2].minCount, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.PLATFORM2].maxCount);
+                            platform2Count = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Platform2].minCount, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Platform2].maxCount);
                         }
                     }
                 }
 
                 if (!isCountPlatform3)
                 {
-                    platform3Rd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.PLATFORM3].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.PLATFORM3].maxRandomTime);
+                    platform3Rd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Platform3].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Platform3].maxRandomTime);
                     startTimePlatform3 = 0;
                     isCountPlatform3 = true;
                 }
@@ -241,9 +241,9 @@ public class DataManager : MonoBehaviour
                     {
                         isCountPlatform3 = false;
                         float rate = UnityEngine.Random.Range(0f, 1f);
-                        if (rate < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.PLATFORM3].probabilityAppear)
+                        if (rate < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Platform3].probabilityAppear)
                         {
-                            platform3Count = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.PLATFORM3].minCount, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.PLATFORM3].maxCount);
+                            platform3Count = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Platform3].minCount, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Platform3].maxCount);
                         }
                     }
                 }
@@ -251,7 +251,7 @@ public class DataManager : MonoBehaviour
                 // Spawn Creep on Platform
                 if (!isCountNormalCreep)
                 {
-                    normalCreepTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.NORMAL_CREEP].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.NORMAL_CREEP].maxRandomTime);
+                    normalCreepTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.NormalCreep].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.NormalCreep].maxRandomTime);
                     startTimeNormalCreep = 0;
                     isCountNormalCreep = true;
                 }
@@ -262,7 +262,7 @@ public class DataManager : MonoBehaviour
                     {
                         isCountNormalCreep = false;
                         float rate = UnityEngine.Random.Range(0f, 1f);
-                        if (rate <= scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.NORMAL_CREEP].probabilityAppear)
+                        if (rate <= scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.NormalCreep].probabilityAppear)
                         {
                             float rate2 = UnityEngine.Random.Range(0,1f);
                             // rate2 splits [0,1) into three bands: probabilityOnPlatform1 picks
@@ -270,12 +270,12 @@ public class DataManager : MonoBehaviour
                             // row, and the rest picks the third. Values of 0.5 and 0.3 give
                             // 50/30/20. When the two add up to 1 or more, the third row is never
                             // chosen.
-                            if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.NORMAL_CREEP].probabilityOnPlatform1)
+                            if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.NormalCreep].probabilityOnPlatform1)
                             {
                                 SpawnCreepOnPlatform(normalCreep, (int)TypePlatform.PLATFORM_1);
                             }
-                            else if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.NORMAL_CREEP].probabilityOnPlatform1
-                                + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.NORMAL_CREEP].probabilityOnPlatform2)
+                            else if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.NormalCreep].probabilityOnPlatform1
+                                + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.NormalCreep].probabilityOnPlatform2)
                             {
                                 SpawnCreepOnPlatform(normalCreep, (int)TypePlatform.PLATFORM_2);
                             }
@@ -289,7 +289,7 @@ public class DataManager : MonoBehaviour
 
                 if (!isCountFlyCreep)
                 {
-                    flyCreepTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.FLY_CREEP].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.FLY_CREEP].maxRandomTime);
+                    flyCreepTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.FlyCreep].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.FlyCreep].maxRandomTime);
                     startTimeFlyCreep = 0;
                     isCountFlyCreep = true;
                 }
@@ -300,15 +300,15 @@ public class DataManager : MonoBehaviour
                     {
                         isCountFlyCreep = false;
                         float rate = UnityEngine.Random.Range(0f, 1f);
-                        if (rate <= scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.FLY_CREEP].probabilityAppear)
+                        if (rate <= scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.FlyCreep].probabilityAppear)
                         {
                             float rate2 = UnityEngine.Random.Range(0, 1f);
-                            if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.FLY_CREEP].probabilityOnPlatform1)
+                            if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.FlyCreep].probabilityOnPlatform1)
                             {
                                 SpawnCreepFlyEndless(flyCreep, (int)TypePlatform.PLATFORM_1);
                             }
-                            else if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.FLY_CREEP].probabilityOnPlatform1
-                                + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.FLY_CREEP].probabilityOnPlatform2)
+                            else if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.FlyCreep].probabilityOnPlatform1
+                                + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.FlyCreep].probabilityOnPlatform2)
                             {
                                 SpawnCreepFlyEndless(flyCreep, (int)TypePlatform.PLATFORM_2);
                             }
@@ -322,7 +322,7 @@ public class DataManager : MonoBehaviour
 
                 if (!isCountArcherCreep)
                 {
-                    archerCreepTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.ARCHER_CREEP].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.ARCHER_CREEP].maxRandomTime);
+                    archerCreepTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.ArcherCreep].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.ArcherCreep].maxRandomTime);
                     startTimeArcherCreep = 0;
                     isCountArcherCreep = true;
                 }
@@ -333,15 +333,15 @@ public class DataManager : MonoBehaviour
                     {
                         isCountArcherCreep = false;
                         float rate = UnityEngine.Random.Range(0f, 1f);
-                        if (rate <= scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.ARCHER_CREEP].probabilityAppear)
+                        if (rate <= scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.ArcherCreep].probabilityAppear)
                         {
                             float rate2 = UnityEngine.Random.Range(0, 1f);
-                            if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.ARCHER_CREEP].probabilityOnPlatform1)
+                            if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.ArcherCreep].probabilityOnPlatform1)
                             {
                                 SpawnCreepOnPlatform(archerCreep, (int)TypePlatform.PLATFORM_1);
                             }
-                            else if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.ARCHER_CREEP].probabilityOnPlatform1
-                                + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.ARCHER_CREEP].probabilityOnPlatform2)
+                            else if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.ArcherCreep].probabilityOnPlatform1
+                                + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.ArcherCreep].probabilityOnPlatform2)
                             {
                                 SpawnCreepOnPlatform(archerCreep, (int)TypePlatform.PLATFORM_2);
                             }
@@ -355,7 +355,7 @@ public class DataManager : MonoBehaviour
 
                 if (!isCountBigCreep)
                 {
-                    bigCreepTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.BIG_CREEP].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.BIG_CREEP].maxRandomTime);
+                    bigCreepTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.BigCreep].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.BigCreep].maxRandomTime);
                     startTimeBigCreep = 0;
                     isCountBigCreep = true;
                 }
@@ -366,15 +366,15 @@ public class DataManager : MonoBehaviour
                     {
                         isCountBigCreep = false;
                         float rate = UnityEngine.Random.Range(0f, 1f);
-                        if (rate <= scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.BIG_CREEP].probabilityAppear)
+                        if (rate <= scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.BigCreep].probabilityAppear)
                         {
                             float rate2 = UnityEngine.Random.Range(0, 1f);
-                            if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.BIG_CREEP].probabilityOnPlatform1)
+                            if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.BigCreep].probabilityOnPlatform1)
                             {
                                 SpawnCreepOnPlatform(bigCreep, (int)TypePlatform.PLATFORM_1);
                             }
-                            else if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.BIG_CREEP].probabilityOnPlatform1
-                                + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.BIG_CREEP].probabilityOnPlatform2)
+                            else if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.BigCreep].probabilityOnPlatform1
+                                + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.BigCreep].probabilityOnPlatform2)
                             {
                                 SpawnCreepOnPlatform(bigCreep, (int)TypePlatform.PLATFORM_2);
                             }
@@ -388,7 +388,7 @@ public class DataManager : MonoBehaviour
 
                 if (!isCountMovingCreep)
                 {
-                    movingCreepTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.MOVING_CREEP].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.MOVING_CREEP].maxRandomTime);
+                    movingCreepTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.MovingCreep].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.MovingCreep].maxRandomTime);
                     startTimeMovingCreep = 0;
                     isCountMovingCreep = true;
                 }
@@ -399,15 +399,15 @@ public class DataManager : MonoBehaviour
                     {
                         isCountMovingCreep = false;
                         float rate = UnityEngine.Random.Range(0f, 1f);
-                        if (rate <= scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.MOVING_CREEP].probabilityAppear)
+                        if (rate <= scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.MovingCreep].probabilityAppear)
                         {
                             float rate2 = UnityEngine.Random.Range(0, 1f);
-                            if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.MOVING_CREEP].probabilityOnPlatform1)
+                            if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.MovingCreep].probabilityOnPlatform1)
                             {
                                 SpawnCreepOnPlatform(movingCreep, (int)TypePlatform.PLATFORM_1);
                             }
-                            else if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.MOVING_CREEP].probabilityOnPlatform1
-                                + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.MOVING_CREEP].probabilityOnPlatform2)
+                            else if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.MovingCreep].probabilityOnPlatform1
+                                + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.MovingCreep].probabilityOnPlatform2)
                             {
                                 SpawnCreepOnPlatform(movingCreep, (int)TypePlatform.PLATFORM_2);
                             }
@@ -421,7 +421,7 @@ public class DataManager : MonoBehaviour
 
                 if (!isCountShieldCreep)
                 {
-                    shieldCreepTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.SHIELD_CREEP].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.SHIELD_CREEP].maxRandomTime);
+                    shieldCreepTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.ShieldCreep].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.ShieldCreep].maxRandomTime);
                     startTimeShieldCreep = 0;
                     isCountShieldCreep = true;
                 }
@@ -432,15 +432,15 @@ public class DataManager : MonoBehaviour
                     {
                         isCountShieldCreep = false;
                         float rate = UnityEngine.Random.Range(0f, 1f);
-                        if (rate <= scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.SHIELD_CREEP].probabilityAppear)
+                        if (rate <= scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.ShieldCreep].probabilityAppear)
                         {
                             float rate2 = UnityEngine.Random.Range(0, 1f);
-                            if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.SHIELD_CREEP].probabilityOnPlatform1)
+                            if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.ShieldCreep].probabilityOnPlatform1)
                             {
                                 SpawnCreepOnPlatform(shieldCreep, (int)TypePlatform.PLATFORM_1);
                             }
-                            else if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.SHIELD_CREEP].probabilityOnPlatform1
-                                + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.SHIELD_CREEP].probabilityOnPlatform2)
+                            else if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.ShieldCreep].probabilityOnPlatform1
+                                + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.ShieldCreep].probabilityOnPlatform2)
                             {
                                 SpawnCreepOnPlatform(shieldCreep, (int)TypePlatform.PLATFORM_2);
                             }
@@ -455,7 +455,7 @@ public class DataManager : MonoBehaviour
 
                 if (!isCountFlyAttackCreep)
                 {
-                    flyAttackCreepTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.FLY_ATTACK_CREEP].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.FLY_ATTACK_CREEP].maxRandomTime);
+                    flyAttackCreepTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.FlyAttackCreep].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.FlyAttackCreep].maxRandomTime);
                     startTimeFlyAttackCreep = 0;
                     isCountFlyAttackCreep = true;
                 }
@@ -466,15 +466,15 @@ public class DataManager : MonoBehaviour
                     {
                         isCountFlyAttackCreep = false;
                         float rate = UnityEngine.Random.Range(0f, 1f);
-                        if (rate <= scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.FLY_ATTACK_CREEP].probabilityAppear)
+                        if (rate <= scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.FlyAttackCreep].probabilityAppear)
                         {
                             float rate2 = UnityEngine.Random.Range(0, 1f);
-                            if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.FLY_ATTACK_CREEP].probabilityOnPlatform1)
+                            if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.FlyAttackCreep].probabilityOnPlatform1)
                             {
                                 SpawnCreepFlyEndless(flyAttackCreep, (int)TypePlatform.PLATFORM_1);
                             }
-                            else if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.FLY_ATTACK_CREEP].probabilityOnPlatform1
-                                + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.FLY_ATTACK_CREEP].probabilityOnPlatform2)
+                            else if (rate2 < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.FlyAttackCreep].probabilityOnPlatform1
+                                + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.FlyAttackCreep].probabilityOnPlatform2)
                             {
                                 SpawnCreepFlyEndless(flyAttackCreep, (int)TypePlatform.PLATFORM_2);
                             }
@@ -489,7 +489,7 @@ public class DataManager : MonoBehaviour
                 // SpawnCoin
                 if (!isCountCoin)
                 {
-                    coinTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.COIN].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.COIN].maxRandomTime);
+                    coinTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Gold].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Gold].maxRandomTime);
                     startTimeCoin = 0;
                     isCountCoin = true;
                 }
@@ -507,7 +507,7 @@ public class DataManager : MonoBehaviour
                 // SpawnItem
                 if (!isCountItem)
                 {
-                    itemTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.ITEM].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.ITEM].maxRandomTime);
+                    itemTimeRd = UnityEngine.Random.Range(scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Item].minRandomTime, scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Item].maxRandomTime);
                     startTimeItem = 0;
                     isCountItem = true;
                 }
@@ -520,12 +520,12 @@ public class DataManager : MonoBehaviour
                         // ITEM has no probabilityAppear roll, so one item always spawns when this
                         // timer ends. Only the row is random.
                         float rate = UnityEngine.Random.Range(0, 1f);
-                        if (rate < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.ITEM].probabilityOnPlatform1)
+                        if (rate < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Item].probabilityOnPlatform1)
                         {
                             SpawnItemEndless((int)TypePlatform.PLATFORM_1);
                         }
-                        else if (rate < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.ITEM].probabilityOnPlatform1
-                            + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypePlatformObject.ITEM].probabilityOnPlatform2)
+                        else if (rate < scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Item].probabilityOnPlatform1
+                            + scriptableObject.levelDesigns[curLevel].objectDesigns[(int)TypeObjectDesign.Item].probabilityOnPlatform2)
                         {
                             SpawnItemEndless((int)TypePlatform.PLATFORM_2);
                         }

@@ -3,20 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// Unity stores enum fields as integers, so reordering or inserting members shifts saved mission
-/// types.
-/// </summary>
-public enum TypeMission
-{
-    KillFly,
-    KillEvilTreeHouse,
-    KillErectFlower,
-    TimePlayerEndless,
-    ScoreEndless,
-    UseItem
-}
-
 [Serializable]
 public struct ContentMission
 {

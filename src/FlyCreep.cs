@@ -17,7 +17,7 @@ public class FlyCreep : CreepController
     // Start is called before the first frame update
     void Start()
     {
-        if(Manager.instance.mode == GameMode.Mode1)
+        if(Manager.instance.mode == Mode.Endless)
         {
             isAlive = false;
             transform.rotation = Quaternion.identity;
@@ -34,7 +34,7 @@ public class FlyCreep : CreepController
     // Update is called once per frame
     void Update()
     {
-        if (Manager.instance.mode == GameMode.Mode1)
+        if (Manager.instance.mode == Mode.Endless)
         {
             if (Controller2D.instance.transform.position.x - transform.position.x > 6)
             {
@@ -63,7 +63,7 @@ public class FlyCreep : CreepController
             Move();
             if (!isAttack)
             {
-                if (Manager.instance.mode == GameMode.Mode1)
+                if (Manager.instance.mode == Mode.Endless)
                 {
                     if (!isDropBullet)
                     {

@@ -25,7 +25,7 @@ public abstract class Item : MonoBehaviour
 
     public void SetPath()
     {
-        if (Manager.instance.mode == Manager.Mode.Game)
+        if (Manager.instance.mode == Mode.Endless)
         {
             int num = 1;
             path.Add(transform.position);

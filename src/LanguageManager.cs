@@ -147,6 +147,7 @@ public class LanguageManager : MonoBehaviour {
 				language = 2;
 				typeLanguage = TypeLanguage.Vietnamese;
 				PlayerPrefs.SetInt ("Language", 2);
+				UIManager.instance.languageTxtSettingPanel.text = "VIE";
 				break;
 		}
 

@@ -90,7 +90,7 @@ public class ShieldCreep : CreepController
 
     public override void CountMission()
     {
-        Player.instance.countKillArcherCreep--;
+        Player.instance.countKillShieldCreep--;
         Player.instance.countKillAnyCreep--;
     }
 

@@ -7,7 +7,7 @@ public class ShieldItem : Item
     {
         AudioManager.instance.AudioPlayerAction(AudioManager.instance.playerTakeItem, false, true);
         
-        // The mission counter drops in every mode, while the triple-arrow item counts only in Game
+        // The mission counter drops in every mode, while the triple-arrow item counts only in Endless
         // mode.
         Player.instance.countEatShieldItem--;
         Player.instance.CheckMissionItem();

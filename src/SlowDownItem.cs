@@ -6,7 +6,7 @@ public class SlowDownItem : Item
     public override void Affect(bool isRecyle)
     {
         AudioManager.instance.AffectSlowDownItem();
-        if(Manager.instance.mode == Manager.Mode.Game)
+        if(Manager.instance.mode == Mode.Endless)
         {
             UIManager.instance.ActiveEffectSlowDown(duration);
             Player.instance.curTimeScale = 0.6f;

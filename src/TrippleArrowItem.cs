@@ -6,8 +6,8 @@ public class TrippleArrowItem : Item
     public override void Affect(bool isRecyle)
     {
         AudioManager.instance.AudioPlayerAction(AudioManager.instance.playerTakeItem, false, true);
-        // Mission count and HUD only in Game mode; the triple-arrow flag is set in every mode.
-        if (Manager.instance.mode == Manager.Mode.Game)
+        // Mission count and HUD only in Endless mode; the triple-arrow flag is set in every mode.
+        if (Manager.instance.mode == Mode.Endless)
         {
             Player.instance.countEatTrippleShotItem--;
             Player.instance.CheckMissionItem();
