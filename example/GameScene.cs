@@ -54,15 +54,17 @@ public static class GameScene
         hero.AddComponent<PlayerInput>();
         Wire(player, hero.transform);
         Wire(hero.GetComponent<Controller2D>(), hero.transform);
-        Set(player, "maxHp", new[] { 5, 6, 7 }, "speedMove", 4f, "diffAngleTrippleArrow", 12f);
+        Set(player, "maxHp", new[] { 5, 6, 7 }, "speedMove", 4f, "diffAngleTrippleArrow", 12f, "gravity", 30f,
+            "maxJumpVelocity", 14f, "minJumpVelocity", 9f, "killHeight", GroundY - 2f);
         Set(hero.GetComponent<Controller2D>(), "collisionMask", (LayerMask)(1 << PlatformLayer));
 
         // Prefabs.
-        var effectHit = Prefab("EffectArrow");
         var arrow = Prefab("Arrow", 0, 0, null, ArrowLayer);
         Box(arrow, 0.3f, 0.3f);
-        Go("HeadBomb", arrow.transform).SetActive(false);
-        Wire(arrow.AddComponent<ArrowController>(), arrow.transform);
+        var headBomb = Go("HeadBomb", arrow.transform);
+        headBomb.SetActive(false);
+        Set(arrow.AddComponent<ArrowController>(), "headBomb", headBomb, "effectHit", Prefab("EffectHit"), "effectBomb", Prefab("EffectBomb"),
+            "radiusBomb", 2f, "layerMaskCreep", (LayerMask)(1 << CreepLayer), "chanceDropItem", 0.3f);
         var hint = Prefab("HintDot", 0, 0, "HintFire");
         var bullet = Prefab("Bullet", 0, 0, null, ArrowLayer);
         Box(bullet, 0.3f, 0.3f);
@@ -132,6 +134,7 @@ public static class GameScene
         Wire(language, canvas);
         var ui = managers.AddComponent<UIManager>();
         Wire(ui, canvas);
+        ui.menuPlayerGraphics = new[] { Go("MenuHero0", ui.mainPanel.transform), Go("MenuHero1", ui.mainPanel.transform), Go("MenuHero2", ui.mainPanel.transform) };
 
         var shop = managers.AddComponent<ShopManager>();
         Wire(shop, canvas);
@@ -290,6 +293,10 @@ public static class GameScene
                 if (f.FieldType == typeof(Text))
                 {
                     f.SetValue(c, Go(f.Name, parent).AddComponent<Text>());
+                }
+                else if (f.FieldType == typeof(Image))
+                {
+                    f.SetValue(c, Go(f.Name, parent).AddComponent<Image>());
                 }
                 else if (f.FieldType == typeof(GameObject))
                 {

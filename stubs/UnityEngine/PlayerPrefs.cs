@@ -1,0 +1,74 @@
+// Stand-in for the Unity engine's PlayerPrefs (UnityEngine), kept in a small JSON file; not Unity's code.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+namespace UnityEngine
+{
+    public static class PlayerPrefs
+    {
+        sealed class Store
+        {
+            public Dictionary<string, int> ints = new Dictionary<string, int>();
+            public Dictionary<string, float> floats = new Dictionary<string, float>();
+            public Dictionary<string, string> strings = new Dictionary<string, string>();
+        }
+
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions
+        {
+            IncludeFields = true, WriteIndented = true, NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals
+        };
+        static string path;
+        static Store store;
+
+        /// <summary>Stub-only: the file; default from env UNITY_PLAYERPREFS, else playerprefs.json in the current directory.</summary>
+        public static string FilePath
+        {
+            get
+            {
+                if (path == null) { string env = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS"); path = string.IsNullOrEmpty(env) ? "playerprefs.json" : env; }
+                return path;
+            }
+            set { path = value; store = null; }
+        }
+
+        static Store S
+        {
+            get
+            {
+                if (store != null) return store;
+                try { if (File.Exists(FilePath)) store = JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath), options); }
+                catch (Exception e) { Debug.LogWarning("PlayerPrefs: unreadable " + FilePath + ": " + e.Message); }
+                return store ??= new Store();
+            }
+        }
+
+        public static void Save()
+        {
+            string full = Path.GetFullPath(FilePath), tmp = full + ".tmp";
+            Directory.CreateDirectory(Path.GetDirectoryName(full));
+            File.WriteAllText(tmp, JsonSerializer.Serialize(S, options));
+            File.Move(tmp, full, true);
+        }
+
+        static void Set<T>(Dictionary<string, T> into, string key, T value)
+        {
+            DeleteOne(key);
+            into[key] = value;
+            Save();
+        }
+        static void DeleteOne(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
+
+        public static int GetInt(string key, int defaultValue = 0) => S.ints.TryGetValue(key, out int v) ? v : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0) => S.floats.TryGetValue(key, out float v) ? v : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => S.strings.TryGetValue(key, out string v) ? v : defaultValue;
+        public static void SetInt(string key, int value) => Set(S.ints, key, value);
+        public static void SetFloat(string key, float value) => Set(S.floats, key, value);
+        public static void SetString(string key, string value) => Set(S.strings, key, value);
+        public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
+        public static void DeleteKey(string key) { DeleteOne(key); Save(); }
+        public static void DeleteAll() { store = new Store(); Save(); }
+    }
+}
