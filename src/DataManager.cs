@@ -866,16 +866,23 @@ public class DataManager : MonoBehaviour
         isCountTrap = false;
 
         curPosPlatform1 = startPosPlatform1;
+        deepCount = 0;
+        platform2Count = 0;
+        platform3Count = 0;
 
         // Cancels pending weather timers and effect recycle waits, so a DeactiveEffect from the
         // previous run cannot fire after the masks and flags are reset below.
         StopAllCoroutines();
+        maskRain.DOKill();
+        maskSnow.DOKill();
         maskRain.color = new Color(1, 1, 1, 0);
         maskSnow.color = new Color(1, 1, 1, 0);
 
         wind.SetActive(false);
+        isWind = false;
         rain.SetActive(false);
         isRain = false;
+        sun.SetActive(true);
         snow.SetActive(false);
         isSnow = false;
     }
