@@ -394,6 +394,7 @@ public class Manager : MonoBehaviour {
 						clone1.GetComponent<ArrowController>().OnStartPlayer();
 						if (Player.instance.isBombArrow) {
                             clone1.GetComponent<ArrowController>().ActiveEffectHeadArrowBomb();
+							clone1.GetComponent<ArrowController>().isBombArrow = true;
 						}
 						else {
 							clone1.GetComponent<ArrowController>().DeactiveEffectHeadArrowBomb();
@@ -406,6 +407,7 @@ public class Manager : MonoBehaviour {
 						clone2.GetComponent<ArrowController>().OnStartPlayer();
 						if (Player.instance.isBombArrow) {
                             clone2.GetComponent<ArrowController>().ActiveEffectHeadArrowBomb();
+							clone2.GetComponent<ArrowController>().isBombArrow = true;
 						}
 						else {
 							clone2.GetComponent<ArrowController>().DeactiveEffectHeadArrowBomb();
