@@ -81,6 +81,11 @@ public class JobTests : Play
     [Fact]
     public void PickUpsHealAndSlowTimeUntilTheirTimerEnds()
     {
+        // Only the items this test puts in the hero's way.
+        var designs = DataManager.instance.scriptableObject.levelDesigns[0].objectDesigns;
+        var itemTimer = designs[(int)TypeObjectDesign.Item];
+        itemTimer.minRandomTime = itemTimer.maxRandomTime = 1000;
+        designs[(int)TypeObjectDesign.Item] = itemTimer;
         Run("click UIManager.PressedEndlessBtn", "wait 20");
         Player.instance.curHp = 2;
         var hero = Player.instance.transform.position;
