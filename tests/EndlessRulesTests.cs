@@ -237,4 +237,53 @@ public class EndlessRulesTests : Play
         Assert.Equal(620, p.coin);
         Assert.Equal(2, p.level);
     }
+
+    [Fact]
+    public void EachCreepWakesNearTheCameraAndAttacksItsWay()
+    {
+        Quiet();
+        Player.instance.speedMove = 0;
+        Run("click UIManager.PressedEndlessBtn", "wait 30");
+        float x = Player.instance.transform.position.x, ground = GameScene.GroundY + 0.75f;
+        var far = Spawn<NormalCreep>(Dm.normalCreep, x + 20, ground);
+        var big = Spawn<BigCreep1>(Dm.bigCreep, x + 6, ground);
+        var fly = Spawn<FlyCreep>(Dm.flyCreep, x + 3, GameScene.GroundY + 4.5f);
+        var archer = Spawn<ArcherCreep>(Dm.archerCreep, x + 7, ground);
+        var diver = Spawn<FlyAttackCreep>(Dm.flyAttackCreep, x + 2.5f, GameScene.GroundY + 3.3f);
+        var walker = Spawn<MovingCreep>(Dm.movingCreep, x + 4, ground);
+        var shield = Spawn<ShieldCreep>(Dm.shieldCreep, x + 8, ground);
+        Run("wait 30");
+        Assert.False(far.isAlive);
+        Assert.All(new CreepController[] { big, fly, archer, diver, walker, shield }, c => Assert.True(c.isAlive));
+        Assert.Contains(Live<BulletController>(), b => b.horizontalSpeed == -7 && b.verticalSpeed == 0);
+        Assert.Contains(Live<BulletController>(), b => b.horizontalSpeed == 0 && b.verticalSpeed == -7);
+        Assert.Contains(Live<ArrowController>(), a => a.ownArrow == OwnArrow.Enemy && a.isFly);
+        Assert.True(diver.transform.position.y < GameScene.GroundY + 3.3f);
+        Assert.True(walker.transform.position.x < x + 4);
+        Run("wait 45");
+        Assert.Contains("roar", shield.creep.state.history);
+        Assert.True(Player.instance.curHp < Player.instance.maxHp[0]);
+    }
+
+    [Fact]
+    public void EachCreepKillCountsForItsOwnMission()
+    {
+        var kinds = new (GameObject prefab, string mission)[] { (Dm.normalCreep, "NormalCreep"), (Dm.flyCreep, "FlyCreep"),
+            (Dm.archerCreep, "ArcherCreep"), (Dm.bigCreep, "BigCreep"), (Dm.flyAttackCreep, "FlyAttackCreep"),
+            (Dm.movingCreep, "MovingCreep"), (Dm.shieldCreep, "ShieldCreep") };
+        foreach (var kind in kinds)
+        {
+            foreach (var k in kinds)
+            {
+                typeof(Player).GetField("countKill" + k.mission).SetValue(Player.instance, 5);
+            }
+            Player.instance.countKillAnyCreep = 5;
+            Spawn<CreepController>(kind.prefab, 30, 0).CountMission();
+            Assert.Equal(4, Player.instance.countKillAnyCreep);
+            foreach (var k in kinds)
+            {
+                Assert.Equal(k.mission == kind.mission ? 4 : 5, typeof(Player).GetField("countKill" + k.mission).GetValue(Player.instance));
+            }
+        }
+    }
 }
