@@ -59,6 +59,13 @@ public class JobTests : Play
         Assert.Equal(coins + bird.gold, Player.instance.coin);
         Assert.DoesNotContain(Live<Transform>(), t => t.CompareTag("HintFire"));
         Assert.Contains(Live<Transform>(), t => t.name.StartsWith("EffectHit"));
+
+        Player.instance.isTrippleArrow = true;
+        Input.SetMouseButton(0, true);
+        Engine.Frame();
+        Input.SetMousePosition(new Vector3(960, 540, 0));
+        Engine.Frames(2);
+        Assert.Equal(18, Live<Transform>().Count(t => t.CompareTag("HintFire")));
     }
 
     [Fact]
