@@ -1,5 +1,4 @@
 // Stand-in for the Spine runtime's animation state and SkeletonAnimation (Spine, Spine.Unity): names only, no skeleton data. Not Spine's code.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Spine
@@ -11,7 +10,7 @@ namespace Spine
         public override string ToString() => Name;
     }
 
-    public class ExposedList<T> : IEnumerable<T>
+    public class ExposedList<T>
     {
         public T[] Items = new T[4];
         public int Count;
@@ -22,9 +21,6 @@ namespace Spine
             Items[index] = item;
             if (index >= Count) Count = index + 1;
         }
-        public void Clear() { System.Array.Clear(Items, 0, Items.Length); Count = 0; }
-        public IEnumerator<T> GetEnumerator() { for (int i = 0; i < Count; i++) yield return Items[i]; }
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class TrackEntry
@@ -43,7 +39,6 @@ namespace Spine
         readonly ExposedList<TrackEntry> tracks = new ExposedList<TrackEntry>();
         readonly Dictionary<int, List<Queued>> queues = new Dictionary<int, List<Queued>>();
         public ExposedList<TrackEntry> Tracks => tracks;
-        public float TimeScale = 1;
         /// <summary>Stub-only: every animation that started, in order.</summary>
         public List<string> history = new List<string>();
 
@@ -80,24 +75,12 @@ namespace Spine
             foreach (List<Queued> q in queues.Values)
             {
                 if (q.Count == 0 || frame <= q[0].since) continue;
-                q[0].waited += delta * TimeScale;
+                q[0].waited += delta;
                 if (q[0].waited + 1e-5f < q[0].entry.Delay) continue;
                 Begin(q[0].entry);
                 q.RemoveAt(0);
                 if (q.Count > 0) { q[0].since = frame; q[0].waited = 0; }
             }
-        }
-
-        public void ClearTrack(int trackIndex)
-        {
-            Queue(trackIndex).Clear();
-            if (trackIndex < tracks.Count) tracks.Items[trackIndex] = null;
-        }
-
-        public void ClearTracks()
-        {
-            foreach (List<Queued> q in queues.Values) q.Clear();
-            tracks.Clear();
         }
     }
 }
@@ -107,22 +90,7 @@ namespace Spine.Unity
     public class SkeletonAnimation : UnityEngine.MonoBehaviour
     {
         public Spine.AnimationState state = new Spine.AnimationState();
-        public Spine.AnimationState AnimationState => state;
-        public bool loop;
-        public float timeScale = 1;
 
-        /// <summary>Name of track 0's current animation; setting it plays that animation with `loop`.</summary>
-        public string AnimationName
-        {
-            get => state.GetCurrent(0)?.Animation.Name;
-            set
-            {
-                TrackEntry cur = state.GetCurrent(0);
-                if (cur != null && cur.Animation.Name == value && cur.Loop == loop) return;
-                if (string.IsNullOrEmpty(value)) state.ClearTrack(0); else state.SetAnimation(0, value, loop);
-            }
-        }
-
-        void Update() => state.Update(UnityEngine.Time.deltaTime * timeScale);
+        void Update() => state.Update(UnityEngine.Time.deltaTime);
     }
 }

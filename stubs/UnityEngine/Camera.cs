@@ -3,15 +3,14 @@ namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; set; } = 1920;
-        public static int height { get; set; } = 1080;
+        public static int width { get; } = 1920;
+        public static int height { get; } = 1080;
     }
 
     public class Camera : Behaviour
     {
         public bool orthographic = true;
         public float orthographicSize = 5;
-        public Color backgroundColor = Color.black;
         public float aspect => (float)Screen.width / Screen.height;
 
         // The first enabled camera on an active object tagged "MainCamera".
@@ -30,13 +29,6 @@ namespace UnityEngine
             Vector3 p = transform.position;
             return new Vector3(p.x + (s.x / Screen.width * 2 - 1) * orthographicSize * aspect,
                                p.y + (s.y / Screen.height * 2 - 1) * orthographicSize, p.z + s.z);
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            Vector3 p = transform.position;
-            return new Vector3(((w.x - p.x) / (orthographicSize * aspect) + 1) / 2 * Screen.width,
-                               ((w.y - p.y) / orthographicSize + 1) / 2 * Screen.height, w.z - p.z);
         }
     }
 }

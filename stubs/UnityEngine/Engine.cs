@@ -16,7 +16,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime => fixedDeltaTime;
         public static float time => (float)t;
         public static float unscaledTime => (float)ut;
-        public static float realtimeSinceStartup => (float)ut;
         public static int frameCount { get; internal set; }
     }
 
@@ -70,12 +69,10 @@ namespace UnityEngine
             MonoBehaviour[] all = behaviours.ToArray();
             foreach (MonoBehaviour mb in all) StartIfNeeded(mb);
             foreach (MonoBehaviour mb in all) if (mb.started && Ready(mb)) Send(mb, "Update");
-            StepCoroutines(false);
+            StepCoroutines();
             RunInvokes();
             DG.Tweening.DOTween.Update();
-            foreach (MonoBehaviour mb in all) if (mb.started && Ready(mb)) Send(mb, "LateUpdate");
             Physics2D.Step();
-            StepCoroutines(true);
             RunDestroys();
             Input.EndFrame();
         }
@@ -96,7 +93,7 @@ namespace UnityEngine
         }
 
         // Brings the components of an object (and its subtree) in line with its active/enabled state:
-        // Awake and OnEnable when it becomes active (not while a scene is being built), OnDisable when not.
+        // Awake when it becomes active (not while a scene is being built); its coroutines stop when it is not.
         internal static void Sync(GameObject g, bool recursive)
         {
             if (g.destroyed) return;
@@ -107,12 +104,9 @@ namespace UnityEngine
                 {
                     if (building) continue;
                     if (!mb.awoken) { mb.awoken = true; Send(mb, "Awake"); }
-                    if (mb.enabled && !mb.onEnabled && g.activeInHierarchy && !mb.destroyed) { mb.onEnabled = true; Send(mb, "OnEnable"); }
-                    else if (!mb.enabled && mb.onEnabled) { mb.onEnabled = false; Send(mb, "OnDisable"); }
                 }
                 else
                 {
-                    if (mb.onEnabled) { mb.onEnabled = false; Send(mb, "OnDisable"); }
                     StopCoroutines(co => co.owner == mb);
                 }
             }
@@ -142,7 +136,7 @@ namespace UnityEngine
             try
             {
                 object r = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
-                if (r is IEnumerator e) StartCoroutine(mb, e, null);
+                if (r is IEnumerator e) StartCoroutine(mb, e);
             }
             catch (TargetInvocationException ex) { Report(ex.InnerException ?? ex); }
         }
@@ -153,7 +147,7 @@ namespace UnityEngine
             Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) return null;
             if (mb.go == null || !mb.go.activeInHierarchy)
@@ -161,7 +155,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = mb, root = routine, name = name };
+            var co = new Coroutine { owner = mb };
             co.stack.Push(routine);
             coroutines.Add(co);
             Resume(co);
@@ -193,7 +187,7 @@ namespace UnityEngine
             }
         }
 
-        static void StepCoroutines(bool endOfFrame)
+        static void StepCoroutines()
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
@@ -201,10 +195,8 @@ namespace UnityEngine
                 bool ready;
                 switch (co.wait)
                 {
-                    case WaitForEndOfFrame _: ready = endOfFrame; break;
-                    case WaitForSeconds _: ready = !endOfFrame && Time.frameCount > co.yieldFrame && Time.t + Eps >= co.due; break;
-                    case Coroutine other: ready = !endOfFrame && other.done; break;
-                    default: ready = !endOfFrame && Time.frameCount > co.yieldFrame; break;
+                    case WaitForSeconds _: ready = Time.frameCount > co.yieldFrame && Time.t + Eps >= co.due; break;
+                    default: ready = Time.frameCount > co.yieldFrame; break;
                 }
                 if (ready) Resume(co);
             }
@@ -271,8 +263,6 @@ namespace UnityEngine
         {
             if (c is MonoBehaviour mb)
             {
-                if (mb.onEnabled) { mb.onEnabled = false; Send(mb, "OnDisable"); }
-                if (mb.awoken) Send(mb, "OnDestroy");
                 StopCoroutines(co => co.owner == mb);
                 invokes.RemoveAll(i => i.owner == mb);
                 behaviours.Remove(mb);

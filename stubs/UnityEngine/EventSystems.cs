@@ -5,10 +5,9 @@ namespace UnityEngine.EventSystems
     {
         static EventSystem current_;
         /// <summary>Never null: a default one when none was set.</summary>
-        public static EventSystem current { get => current_ ??= new EventSystem(); set => current_ = value; }
+        public static EventSystem current { get => current_ ??= new EventSystem(); }
         /// <summary>Stub-only: set by the host when the pointer is over a UI element.</summary>
         public static bool pointerOverUI;
         public bool IsPointerOverGameObject() => pointerOverUI;
-        public bool IsPointerOverGameObject(int pointerId) => pointerOverUI;
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
         public int layer;
         public Transform transform { get; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -20,7 +19,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
             Attach(transform, false);
         }
-        public GameObject(string name, params Type[] types) : this(name) { foreach (Type t in types) AddComponent(t); }
 
         public GameObject gameObject => this;
         public bool activeSelf => active;
@@ -45,31 +43,11 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { foreach (Component c in components) if (c is T t && !c.destroyed) return t; return default; }
-        public Component GetComponent(Type type) { foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
             foreach (Component c in components) if (c is T t && !c.destroyed) list.Add(t);
             return list.ToArray();
-        }
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            if (includeInactive || activeInHierarchy)
-                foreach (Component c in components) if (c is T t && !c.destroyed) return t;
-            foreach (Transform child in transform.children)
-                if (child.gameObject.GetComponentInChildren<T>(includeInactive) is T found) return found;
-            return default;
-        }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            Collect(list, includeInactive);
-            return list.ToArray();
-        }
-        void Collect<T>(List<T> list, bool includeInactive)
-        {
-            if (includeInactive || activeInHierarchy) list.AddRange(GetComponents<T>());
-            foreach (Transform child in transform.children) child.gameObject.Collect(list, includeInactive);
         }
         public T GetComponentInParent<T>()
         {
@@ -84,14 +62,10 @@ namespace UnityEngine
         internal GameObject go;
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
-        public string tag { get => go.tag; set => go.tag = value; }
+        public string tag { get => go.tag; }
         public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
 

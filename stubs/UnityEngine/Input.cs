@@ -5,11 +5,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space, LeftShift, RightShift, LeftControl, RightControl,
-        UpArrow, DownArrow, LeftArrow, RightArrow,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Mouse0, Mouse1, Mouse2
+        A, D, F, S
     }
 
     public static class Input
@@ -39,13 +35,9 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool held) => keys.Set(key, held);
         public static void SetButton(string name, bool held) => buttons.Set(name, held);
 
-        public static bool GetMouseButton(int b) => mouse.held.Contains(b);
         public static bool GetMouseButtonDown(int b) => mouse.down.Contains(b);
         public static bool GetMouseButtonUp(int b) => mouse.up.Contains(b);
         public static bool GetKey(KeyCode k) => keys.held.Contains(k);
-        public static bool GetKeyDown(KeyCode k) => keys.down.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => keys.up.Contains(k);
-        public static bool GetButton(string n) => buttons.held.Contains(n);
         public static bool GetButtonDown(string n) => buttons.down.Contains(n);
         public static bool GetButtonUp(string n) => buttons.up.Contains(n);
 

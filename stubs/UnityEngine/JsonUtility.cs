@@ -17,7 +17,6 @@ namespace UnityEngine
             NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals,
             TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { OnlySerializedFields } },
         };
-        static readonly JsonSerializerOptions pretty = new JsonSerializerOptions(options) { WriteIndented = true, IndentSize = 4 };
 
         static void OnlySerializedFields(JsonTypeInfo info)
         {
@@ -41,18 +40,6 @@ namespace UnityEngine
                 Type elem = ft.IsArray ? ft.GetElementType() : ft.IsGenericType ? ft.GetGenericArguments()[0] : ft;
                 if (!typeof(Object).IsAssignableFrom(ft) && !typeof(Object).IsAssignableFrom(elem)) yield return f;
             }
-        }
-
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) =>
-            obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
-
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type)
-        {
-            object obj = Activator.CreateInstance(type, true);
-            FromJsonOverwrite(json, obj);
-            return obj;
         }
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite)

@@ -5,23 +5,9 @@ namespace UnityEngine
 {
     public struct LayerMask
     {
-        static readonly string[] names = new string[32];
-        static LayerMask()
-        {
-            names[0] = "Default"; names[2] = "Ignore Raycast"; names[5] = "UI"; names[8] = "Player"; names[9] = "Platform";
-            names[10] = "Creep"; names[11] = "Item"; names[12] = "Arrow"; names[13] = "Bottom";
-        }
         public int value;
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        public static int NameToLayer(string name) => System.Array.IndexOf(names, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-            return mask;
-        }
     }
 
     public class Collider2D : Behaviour
@@ -33,13 +19,12 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        public Vector2 offset;
         public override Bounds bounds
         {
             get
             {
                 Vector3 s = transform.lossyScale;
-                return new Bounds(transform.position + (Vector3)offset, new Vector3(size.x * Mathf.Abs(s.x), size.y * Mathf.Abs(s.y), 0));
+                return new Bounds(transform.position, new Vector3(size.x * Mathf.Abs(s.x), size.y * Mathf.Abs(s.y), 0));
             }
         }
     }
@@ -47,25 +32,21 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; }
-        public Collider2D otherCollider { get; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Collision2D(Collider2D collider, Collider2D otherCollider) { this.collider = collider; this.otherCollider = otherCollider; }
+        public Collision2D(Collider2D collider) { this.collider = collider; }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = -5, AllLayers = -1, IgnoreRaycastLayer = 4;
+        public const int DefaultRaycastLayers = -5, AllLayers = -1;
         internal static readonly HashSet<long> contacts = new HashSet<long>();
 
         static List<BoxCollider2D> Live(int mask)
@@ -95,20 +76,6 @@ namespace UnityEngine
 
         public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => OverlapCircle(point, 0, layerMask);
 
-        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
-        {
-            Collider2D[] all = OverlapBoxAll(point, size, angle, layerMask);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
-        {
-            var hits = new List<Collider2D>();
-            var box = new Bounds(point, size);
-            foreach (BoxCollider2D b in Live(layerMask)) if (b.bounds.Intersects(box)) hits.Add(b);
-            return hits.ToArray();
-        }
-
         // A zero direction or zero distance is a point test at the origin; otherwise the nearest box along the ray.
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
@@ -116,14 +83,13 @@ namespace UnityEngine
             if (direction.sqrMagnitude < 1e-12f || distance == 0)
             {
                 Collider2D c = OverlapPoint(origin, layerMask);
-                return c != null ? new RaycastHit2D { collider = c, point = origin } : default;
+                return c != null ? new RaycastHit2D { collider = c } : default;
             }
             Vector2 d = direction.normalized;
             foreach (BoxCollider2D b in Live(layerMask))
             {
                 Bounds bo = b.bounds;
                 float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
-                Vector2 n = -d;
                 bool miss = false;
                 for (int axis = 0; axis < 2 && !miss; axis++)
                 {
@@ -132,18 +98,18 @@ namespace UnityEngine
                     if (Mathf.Abs(dir) < 1e-9f) { miss = o < lo || o > hi; continue; }
                     float t1 = (lo - o) / dir, t2 = (hi - o) / dir;
                     if (t1 > t2) (t1, t2) = (t2, t1);
-                    if (t1 > enter) { enter = t1; n = axis == 0 ? new Vector2(-Mathf.Sign(dir), 0) : new Vector2(0, -Mathf.Sign(dir)); }
+                    if (t1 > enter) enter = t1;
                     exit = Mathf.Min(exit, t2);
                 }
                 if (miss || enter > exit || exit < 0) continue;
-                if (enter < 0) { enter = 0; n = -d; }
+                if (enter < 0) enter = 0;
                 if (enter > distance || enter >= best.distance) continue;
-                best = new RaycastHit2D { collider = b, point = origin + d * enter, normal = n, distance = enter };
+                best = new RaycastHit2D { collider = b, distance = enter };
             }
             return best.collider != null ? best : default;
         }
 
-        // After LateUpdate: boxes that begin to overlap send OnCollisionEnter2D to every MonoBehaviour of both objects.
+        // After the tweens: boxes that begin to overlap send OnCollisionEnter2D to every MonoBehaviour of both objects.
         internal static void Step()
         {
             List<BoxCollider2D> live = Live(AllLayers);
@@ -169,7 +135,7 @@ namespace UnityEngine
 
         static void Notify(Collider2D self, Collider2D other)
         {
-            var collision = new Collision2D(other, self);
+            var collision = new Collision2D(other);
             foreach (MonoBehaviour mb in self.gameObject.GetComponents<MonoBehaviour>()) Engine.Send(mb, "OnCollisionEnter2D", collision);
         }
     }

@@ -1,12 +1,11 @@
-// Stand-in for the Unity engine's Transform and Space (UnityEngine); not Unity's code.
+// Stand-in for the Unity engine's Transform (UnityEngine); not Unity's code.
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Vector3 lp, ls = Vector3.one;
         Quaternion lr = Quaternion.identity;
@@ -14,9 +13,6 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition { get => lp; set => lp = value; }
-        public Quaternion localRotation { get => lr; set => lr = value; }
-        public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
         public Vector3 position
         {
             get => par is null ? lp : par.TransformPoint(lp);
@@ -27,16 +23,9 @@ namespace UnityEngine
             get => par is null ? lr : par.rotation * lr;
             set => lr = par is null ? value : Quaternion.Inverse(par.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => par is null ? ls : Vector3.Scale(par.lossyScale, ls);
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
-        public Transform parent { get => par; set => SetParent(value, true); }
-        public Transform root => par is null ? this : par.root;
-        public int childCount => children.Count;
+        public Transform parent { get => par; }
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => par is null ? 0 : par.children.IndexOf(this);
         public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.par) if (t == p) return true; return false; }
 
         public Vector3 TransformPoint(Vector3 p)
@@ -50,19 +39,11 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(lr) * (p - lp);
             return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
-        public void Translate(Vector3 v) => Translate(v, Space.Self);
-        public void Translate(Vector3 v, Space space) => position += space == Space.Self ? rotation * v : v;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-        public void Rotate(Vector3 euler, Space space = Space.Self)
-        {
-            if (space == Space.Self) lr = lr * Quaternion.Euler(euler); else rotation = Quaternion.Euler(euler) * rotation;
-        }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
+        // In the object's own rotation, as Unity's default Space.Self.
+        public void Translate(Vector3 v) => position += rotation * v;
 
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == this || (p != null && p.IsChildOf(this))) return;
@@ -86,19 +67,6 @@ namespace UnityEngine
         }
         internal void CopyLocal(Transform t) { lp = t.lp; lr = t.lr; ls = t.ls; }
 
-        public Transform Find(string path)
-        {
-            Transform cur = this;
-            foreach (string part in path.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform c in cur.children) if (c.name == part) { next = c; break; }
-                if (next == null) return null;
-                cur = next;
-            }
-            return cur;
-        }
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null, true); }
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 }

@@ -9,25 +9,11 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
     {
-        public Sprite sprite;
         [SerializeField] float m_FillAmount = 1;
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-    }
-
-    public class Button : MonoBehaviour
-    {
-        public bool interactable = true;
-    }
-
-    public class Slider : MonoBehaviour
-    {
-        public float minValue, maxValue = 1;
-        [SerializeField] float m_Value;
-        public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, minValue, maxValue); }
     }
 }
