@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-
     public class Transform : Component
     {
         Vector3 lp, ls = Vector3.one;
