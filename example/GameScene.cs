@@ -2,7 +2,6 @@
 // wakes the scene, as Unity does when it loads a scene. Art is blank: objects carry only what the
 // scripts read.
 using System;
-using System.Collections;
 using System.IO;
 using System.Reflection;
 using Spine.Unity;

@@ -204,8 +204,6 @@ public class Player : MonoBehaviour
         isCountKillShieldCreep = false;
         doneMissionSlots.Clear();
         lastDistance = 0;
-
-        UIManager.instance.SetHealthBarPlayer();
     }
 
     public void OnAttackedByHit()
