@@ -31,6 +31,8 @@ public class UIManager : MonoBehaviour
     public GameObject preenPanel;
     public GameObject endEndlessPanel;
     public GameObject endBirdHuntingPanel;
+    public GameObject pauseEndlessPanel;
+    public GameObject pauseBirdHuntingPanel;
     // Seconds the mission preview stays up at the start of an endless run.
     public float timeShowPreenPanel = 3;
 
@@ -162,7 +164,25 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// From an end panel or the shop back to the main panel; whatever the run left in the pool goes.
+    /// The HUD's pause button: the mode's pause panel over the HUD, and the run stands still.
+    /// </summary>
+    public void PressedPauseBtn()
+    {
+        Time.timeScale = 0;
+        ShowPanel(Manager.instance.mode == Mode.Endless ? pauseEndlessPanel : pauseBirdHuntingPanel, true);
+    }
+
+    /// <summary>
+    /// The pause panel's resume button: the run goes on at its own time scale (slow-down keeps 0.6).
+    /// </summary>
+    public void PressedResumeBtn()
+    {
+        Time.timeScale = Player.instance.curTimeScale;
+        ShowPanel(hudPanel);
+    }
+
+    /// <summary>
+    /// From an end panel, a pause panel or the shop back to the main panel; whatever the run left in the pool goes.
     /// </summary>
     public void PressedHomeBtn()
     {
@@ -263,6 +283,8 @@ public class UIManager : MonoBehaviour
         preenPanel.SetActive(panel == preenPanel);
         endEndlessPanel.SetActive(panel == endEndlessPanel);
         endBirdHuntingPanel.SetActive(panel == endBirdHuntingPanel);
+        pauseEndlessPanel.SetActive(panel == pauseEndlessPanel);
+        pauseBirdHuntingPanel.SetActive(panel == pauseBirdHuntingPanel);
         if (preenTimer != null)
         {
             StopCoroutine(preenTimer);

@@ -238,4 +238,38 @@ public class JobTests : Play
         Run("wait 5");
         Assert.Contains(loud.audioSource.played, c => c.name == "attack");
     }
+
+    [Fact]
+    public void PauseFreezesTheRunUntilResumeGivesBackItsTimeScale()
+    {
+        Run("click UIManager.PressedEndlessBtn", "wait 200");
+        var creep = Spawn<MovingCreep>(DataManager.instance.movingCreep, Player.instance.transform.position.x + 6, GameScene.GroundY + 0.75f);
+        SlowDownItem slowDown = DataManager.instance.items[0].GetComponent<SlowDownItem>();
+        slowDown.Affect(false);
+        Run("click UIManager.PressedPauseBtn");
+        float distance = DataManager.instance.curTime;
+        Vector3 creepAt = creep.transform.position;
+        Run("wait 300", "drag 900 500 700 400");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(Find("pauseEndlessPanel").activeSelf);
+        Assert.True(Find("hudPanel").activeSelf);
+        Assert.Equal(Text("missionInGameTxt0"), Text("missionPausePanelTxt0"));
+        Assert.Equal(distance, DataManager.instance.curTime);
+        Assert.Equal(creepAt, creep.transform.position);
+        Assert.Empty(Live<ArrowController>());
+
+        Run("click UIManager.PressedResumeBtn", "wait 20");
+        Assert.Equal(0.6f, Time.timeScale, 3);
+        Assert.False(Find("pauseEndlessPanel").activeSelf);
+        Assert.True(DataManager.instance.curTime > distance);
+        Assert.NotEqual(creepAt, creep.transform.position);
+
+        Run("click UIManager.PressedHomeBtn", "click UIManager.PressedBirdHuntingBtn", "wait 100", "click UIManager.PressedPauseBtn");
+        string clock = Text("timeTxt");
+        Run("wait 300");
+        Assert.True(Find("pauseBirdHuntingPanel").activeSelf);
+        Assert.Equal(clock, Text("timeTxt"));
+        Run("click UIManager.PressedResumeBtn", "wait 100");
+        Assert.NotEqual(clock, Text("timeTxt"));
+    }
 }
