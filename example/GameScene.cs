@@ -45,7 +45,6 @@ public static class GameScene
             torsos[i] = Go("Torso", graphics[i].transform, 0.3f, 0.2f).transform;
         }
         var cam = Go("Main Camera", hero.transform, 0, 0, "MainCamera").AddComponent<Camera>();
-        cam.orthographic = true;
         cam.orthographicSize = 5;
         cam.transform.localPosition = new Vector3(0, 2f, -10);
         hero.AddComponent<Controller2D>();

@@ -16,13 +16,11 @@ public class GameServices : MonoBehaviour
 public class InappPurchase
 {
     public string lastSku;
-    public bool lastPaid = false;
 
     // Records the request and answers unpaid; no purchase can succeed here.
     public void BuyProduct(string sku)
     {
         lastSku = sku;
-        lastPaid = false;
         Console.WriteLine("[billing] " + sku + ": not paid");
     }
 }

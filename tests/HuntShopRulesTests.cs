@@ -4,7 +4,7 @@ using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Rules of the hunt and aiming (jobs 2, 3), the shop and the language (jobs 8, 9).</summary>
+/// <summary>Rules of the bird hunt and aiming, the shop and the language.</summary>
 public class HuntShopRulesTests : Play
 {
     // Drags (dx, dy) world units (108 px each) over the screen centre; the arrows it fired, as spawned.
@@ -163,7 +163,7 @@ public class HuntShopRulesTests : Play
         Run("click UIManager.PressedBirdHuntingBtn");
         float edge = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x + 1.5f;
         var start = new Dictionary<FlyCreep, float>();
-        for (int f = 0; f < 600 && start.Values.Select(Mathf.Sign).Distinct().Count() < 2; f++)
+        for (int f = 0; f < 600 && start.Values.Select(System.Math.Sign).Distinct().Count() < 2; f++)
         {
             Engine.Frame();
             foreach (FlyCreep bird in Live<FlyCreep>().Where(b => !start.ContainsKey(b)))
@@ -173,7 +173,7 @@ public class HuntShopRulesTests : Play
                 Assert.True(bird.transform.rotation == (x > 0 ? Quaternion.identity : new Quaternion(0, 1, 0, 0)));
             }
         }
-        Assert.Equal(2, start.Values.Select(Mathf.Sign).Distinct().Count());
+        Assert.Equal(2, start.Values.Select(System.Math.Sign).Distinct().Count());
         Run("wait 10");
         Assert.All(Live<FlyCreep>().Where(start.ContainsKey), b => Assert.True(start[b] * (b.transform.position.x - start[b]) < 0));
     }
@@ -273,7 +273,6 @@ public class HuntShopRulesTests : Play
         Player.instance.coin = 500;
         Run("click ShopManager.PressedBtnPurchase chest_of_coins", "wait 40");
         Assert.Equal("chest_of_coins", GameServices.instance.InappPurchase.lastSku);
-        Assert.False(GameServices.instance.InappPurchase.lastPaid);
         Assert.Equal(500, Player.instance.coin);
         Assert.Equal("500", Text("moneyTxt"));
     }

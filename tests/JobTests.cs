@@ -3,7 +3,7 @@ using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job of JOBS.md, each started the way a player starts it.</summary>
+/// <summary>One test for each thing the game does (run, hunt, aim, creeps, pick-ups, keys, missions, shop, language, rate, hero, sound, pause), each started the way a player starts it.</summary>
 public class JobTests : Play
 {
     [Fact]
@@ -181,7 +181,6 @@ public class JobTests : Play
         Run("click ShopManager.PressedGoToShopBtn");
         Assert.True(ShopManager.instance.chooseGO[2].activeSelf);
         Run("click ShopManager.PressedBtnPurchase coins_pack_1");
-        Assert.False(GameServices.instance.InappPurchase.lastPaid);
         Assert.Equal(0, Player.instance.coin);
     }
 

@@ -6,7 +6,7 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        public static Tweener DOMove(this Transform t, Vector3 to, float duration, bool snapping = false) =>
+        public static Tweener DOMove(this Transform t, Vector3 to, float duration) =>
             DOTween.To(t, duration, () => { Vector3 a = t.position; return k => t.position = Vector3.LerpUnclamped(a, to, k); });
 
         public static Tweener DOColor(this SpriteRenderer r, Color to, float duration) =>
@@ -31,7 +31,7 @@ namespace DG.Tweening
             });
 
         // Kills tweens whose target is this component, its transform or its game object.
-        public static int DOKill(this Component c, bool complete = false) =>
-            DOTween.KillWhere(tw => tw.target == (object)c || tw.target == (object)c.transform || tw.target == (object)c.gameObject, complete);
+        public static int DOKill(this Component c) =>
+            DOTween.KillWhere(tw => tw.target == (object)c || tw.target == (object)c.transform || tw.target == (object)c.gameObject);
     }
 }

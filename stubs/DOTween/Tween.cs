@@ -7,10 +7,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease
-    {
-        Linear, OutQuad
-    }
+    public enum Ease { Linear }
 
     public enum PathType { Linear }
 
@@ -20,22 +17,15 @@ namespace DG.Tweening
         internal float duration;
         double elapsed;
         internal int loops = 1, loopsDone;
-        internal Ease ease = Ease.OutQuad; // DOTween's default ease
         internal bool active = true;
         internal TweenCallback onComplete;
         internal Func<Action<float>> setup; // captures start values when the tween starts, gives the setter
         Action<float> apply;
 
-        internal void Kill(bool complete)
-        {
-            if (!active) return;
-            if (complete) Finish(); else active = false;
-        }
-
         void Finish()
         {
             apply ??= setup();
-            apply(Eased(1));
+            apply(1);
             active = false;
             onComplete?.Invoke();
         }
@@ -46,31 +36,20 @@ namespace DG.Tweening
             if (target is UnityEngine.Object o && o == null) { active = false; return; } // target destroyed: stop silently
             apply ??= setup();
             elapsed += dt;
-            while (duration > 0 && elapsed + 1e-5 >= duration && (loops < 0 || loopsDone + 1 < loops)) { elapsed -= duration; loopsDone++; }
+            while (duration > 0 && elapsed + 1e-5 >= duration && loopsDone + 1 < loops) { elapsed -= duration; loopsDone++; }
             if (duration <= 0 || elapsed + 1e-5 >= duration) { loopsDone++; Finish(); return; }
             float k = (float)Math.Max(0, elapsed / duration);
-            apply(Eased(k));
+            apply(k);
         }
-
-        float Eased(float t)
-        {
-            switch (ease)
-            {
-                case Ease.Linear: return t;
-                default: return Out(In2, t); // OutQuad
-            }
-        }
-
-        static float In2(float t) => t * t;
-        static float Out(Func<float, float> f, float t) => 1 - f(1 - t);
     }
 
     public class Tweener : Tween { }
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
-        public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
+        // Linear is the only ease, so every tween already moves at an even pace.
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween => t;
+        public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
     }
 
@@ -96,10 +75,10 @@ namespace DG.Tweening
             tweens.RemoveAll(t => !t.active);
         }
 
-        internal static int KillWhere(Predicate<Tween> match, bool complete)
+        internal static int KillWhere(Predicate<Tween> match)
         {
             int n = 0;
-            foreach (Tween t in tweens.ToArray()) if (t.active && match(t)) { t.Kill(complete); n++; }
+            foreach (Tween t in tweens.ToArray()) if (t.active && match(t)) { t.active = false; n++; }
             tweens.RemoveAll(t => !t.active);
             return n;
         }

@@ -7,7 +7,6 @@ namespace Spine
     {
         public string Name { get; }
         public Animation(string name) { Name = name; }
-        public override string ToString() => Name;
     }
 
     public class ExposedList<T>
@@ -29,7 +28,6 @@ namespace Spine
         public bool Loop { get; set; }
         public int TrackIndex { get; internal set; }
         public float Delay { get; internal set; }
-        public override string ToString() => Animation == null ? "<none>" : Animation.Name;
     }
 
     public class AnimationState

@@ -152,7 +152,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (mb.go == null || !mb.go.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
+                Debug.LogError("no coroutine runs on " + mb.name + ": its object is inactive");
                 return null;
             }
             var co = new Coroutine { owner = mb };
@@ -225,7 +225,7 @@ namespace UnityEngine
                 if (inv.rate > 0) inv.due += inv.rate; else invokes.Remove(inv);
                 MethodInfo m = FindMethod(inv.owner.GetType(), inv.method);
                 if (m == null || m.GetParameters().Length != 0)
-                    Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
+                    Debug.LogError(inv.owner.GetType().Name + " has no method " + inv.method + " without parameters to invoke");
                 else Call(inv.owner, m, null);
             }
         }
@@ -243,20 +243,15 @@ namespace UnityEngine
             foreach (var d in due) DestroyNow(d.obj);
         }
 
+        // The game destroys only whole objects (Recycle); with them go their children and components.
         internal static void DestroyNow(Object obj)
         {
-            if (obj is null || obj.destroyed) return;
-            if (obj is GameObject g)
-            {
-                foreach (Transform child in g.transform.children.ToArray()) DestroyNow(child.gameObject);
-                foreach (Component c in g.components.ToArray()) TearDown(c);
-                g.destroyed = true;
-                g.transform.SetParentRaw(null);
-                objects.Remove(g);
-            }
-            else if (obj is Transform) Debug.LogError("Destroying the transform component is not permitted.");
-            else if (obj is Component c) { TearDown(c); c.go.components.Remove(c); }
-            else obj.destroyed = true;
+            if (!(obj is GameObject g) || g.destroyed) return;
+            foreach (Transform child in g.transform.children.ToArray()) DestroyNow(child.gameObject);
+            foreach (Component c in g.components.ToArray()) TearDown(c);
+            g.destroyed = true;
+            g.transform.SetParentRaw(null);
+            objects.Remove(g);
         }
 
         static void TearDown(Component c)

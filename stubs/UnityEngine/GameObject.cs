@@ -71,12 +71,12 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        [SerializeField] bool m_Enabled = true;
+        [SerializeField] bool isEnabled = true;
         public bool enabled
         {
-            get => m_Enabled;
-            set { if (m_Enabled == value) return; m_Enabled = value; if (go != null && this is MonoBehaviour) Engine.Sync(go, false); }
+            get => isEnabled;
+            set { if (isEnabled == value) return; isEnabled = value; if (go != null && this is MonoBehaviour) Engine.Sync(go, false); }
         }
-        public bool isActiveAndEnabled => m_Enabled && go != null && go.activeInHierarchy;
+        public bool isActiveAndEnabled => isEnabled && go != null && go.activeInHierarchy;
     }
 }

@@ -32,7 +32,7 @@ namespace UnityEngine
         // A copy made like Unity's serialization: tree, components, serialized fields, references remapped into the copy.
         static Object Clone(Object original, Transform parent, bool worldStays, (Vector3 pos, Quaternion rot)? at)
         {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original == null) throw new ArgumentException("nothing to copy: the original is null");
             var map = new Dictionary<Object, Object>();
             if (!(original is GameObject) && !(original is Component))
             {

@@ -46,7 +46,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = -5, AllLayers = -1;
+        public const int AllLayers = ~0;
         internal static readonly HashSet<long> contacts = new HashSet<long>();
 
         static List<BoxCollider2D> Live(int mask)
@@ -56,13 +56,13 @@ namespace UnityEngine
             return list;
         }
 
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = AllLayers)
         {
             Collider2D[] all = OverlapCircleAll(point, radius, layerMask);
             return all.Length > 0 ? all[0] : null;
         }
 
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = AllLayers)
         {
             var hits = new List<Collider2D>();
             foreach (BoxCollider2D b in Live(layerMask))
@@ -74,10 +74,10 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => OverlapCircle(point, 0, layerMask);
+        public static Collider2D OverlapPoint(Vector2 point, int layerMask = AllLayers) => OverlapCircle(point, 0, layerMask);
 
         // A zero direction or zero distance is a point test at the origin; otherwise the nearest box along the ray.
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = AllLayers)
         {
             var best = new RaycastHit2D { distance = float.MaxValue };
             if (direction.sqrMagnitude < 1e-12f || distance == 0)

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
-using System.Text.Json.Serialization;
 
 namespace UnityEngine
 {
@@ -12,14 +11,9 @@ namespace UnityEngine
         sealed class Store
         {
             public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
-            public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
 
-        static readonly JsonSerializerOptions options = new JsonSerializerOptions
-        {
-            IncludeFields = true, WriteIndented = true, NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals
-        };
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
         static string path;
         static Store store;
 
@@ -53,17 +47,9 @@ namespace UnityEngine
             File.Move(tmp, full, true);
         }
 
-        static void Set<T>(Dictionary<string, T> into, string key, T value)
-        {
-            DeleteOne(key);
-            into[key] = value;
-            Save();
-        }
-        static void DeleteOne(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
-
         public static int GetInt(string key, int defaultValue = 0) => S.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static void SetInt(string key, int value) => Set(S.ints, key, value);
-        public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
+        public static void SetInt(string key, int value) { S.ints[key] = value; Save(); }
+        public static bool HasKey(string key) => S.ints.ContainsKey(key);
         public static void DeleteAll() { store = new Store(); Save(); }
     }
 }

@@ -13,7 +13,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        [SerializeField] float m_FillAmount = 1;
-        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+        [SerializeField] float fill = 1;
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 }
