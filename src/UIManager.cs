@@ -169,6 +169,7 @@ public class UIManager : MonoBehaviour
     public void PressedPauseBtn()
     {
         Time.timeScale = 0;
+        AudioManager.instance.SetPitchAudio();
         ShowPanel(Manager.instance.mode == Mode.Endless ? pauseEndlessPanel : pauseBirdHuntingPanel, true);
     }
 
@@ -178,6 +179,7 @@ public class UIManager : MonoBehaviour
     public void PressedResumeBtn()
     {
         Time.timeScale = Player.instance.curTimeScale;
+        AudioManager.instance.SetPitchAudio();
         ShowPanel(hudPanel);
     }
 

@@ -259,6 +259,7 @@ public class JobTests : Play
 
         Run("click UIManager.PressedResumeBtn", "wait 20");
         Assert.Equal(0.6f, Time.timeScale, 3);
+        Assert.Equal(0.6f, AudioManager.instance.audioSourcePlayer.pitch, 3);
         Assert.False(Find("pauseEndlessPanel").activeSelf);
         Assert.True(DataManager.instance.curTime > distance);
         Assert.NotEqual(creepAt, creep.transform.position);
