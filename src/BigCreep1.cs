@@ -89,7 +89,10 @@ public class BigCreep1 : CreepController
 
     public override void OnStart()
     {
-
+        isAlive = false;
+        isAttack = false;
+        count = 0;
+        SkeletonAnimationController.instance.StartAnimationCreep("idle", creep, true);
     }
 
     public override void CountMission()

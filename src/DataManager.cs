@@ -164,9 +164,9 @@ public class DataManager : MonoBehaviour
                 if ( curPosPlatform1.x + 0.75f < Player.instance.transform.position.x + 17)
                 {
                     // With a zero direction this tests only the point where the next tile would
-                    // go. A tile is built only when nothing is found there, so an occupied slot
+                    // go. A tile is built only when no platform is found there, so an occupied slot
                     // never gets a second tile.
-                    RaycastHit2D hitDown = Physics2D.Raycast(new Vector2(curPosPlatform1.x + 0.75f, curPosPlatform1.y), Vector2.zero, (int)layerMaskCheckSpawn);
+                    RaycastHit2D hitDown = Physics2D.Raycast(new Vector2(curPosPlatform1.x + 0.75f, curPosPlatform1.y), Vector2.zero, 0, (int)layerMaskCheckSpawn);
                     if (!hitDown)
                     {
                         SpawnPlatform();

@@ -81,6 +81,7 @@ public class FlyAttackCreep : CreepController
     {
         isAlive = false;
         isAttack = false;
+        isMove = false;
         count = 0;
         SkeletonAnimationController.instance.StartAnimationCreep("idle", creep, true);
     }

@@ -225,6 +225,7 @@ public class Manager : MonoBehaviour {
 				if (Player.instance.isBombArrow) {
                     clone.GetComponent<ArrowController>().ActiveEffectHeadArrowBomb();
 					clone.GetComponent<ArrowController>().isBombArrow = true;
+					clone.GetComponent<ArrowController>().id = 0;
 					if (instance.mode == Mode.Endless) {
 						AudioManager.instance.AudioPlayerAction(AudioManager.instance.playerFireExplosive, false, true);
 					}
@@ -381,7 +382,7 @@ public class Manager : MonoBehaviour {
 						AudioManager.instance.AudioPlayerAction(AudioManager.instance.playerFireExplosive, false, true);
 					}
 					else {
-						AudioManager.instance.AudioPlayerAction(AudioManager.instance.playerFireNormal, false, false);
+						AudioManager.instance.AudioPlayerAction(AudioManager.instance.playerFireNormal, false, true);
 						clone.GetComponent<ArrowController>().DeactiveEffectHeadArrowBomb();
 						clone.GetComponent<ArrowController>().isBombArrow = false;
 					}
@@ -398,6 +399,7 @@ public class Manager : MonoBehaviour {
 						}
 						else {
 							clone1.GetComponent<ArrowController>().DeactiveEffectHeadArrowBomb();
+							clone1.GetComponent<ArrowController>().isBombArrow = false;
 						}
 
 						float angle2 = Mathf.Atan2(-vt2.y, -vt2.x) * Mathf.Rad2Deg;
@@ -411,6 +413,7 @@ public class Manager : MonoBehaviour {
 						}
 						else {
 							clone2.GetComponent<ArrowController>().DeactiveEffectHeadArrowBomb();
+							clone2.GetComponent<ArrowController>().isBombArrow = false;
 						}
 					}
 				}

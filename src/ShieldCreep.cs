@@ -25,7 +25,7 @@ public class ShieldCreep : CreepController
     {
         if(Manager.instance.isGameRun && isAlive)
         {
-            if (!creep.state.Tracks.Items[0].Equals("attack"))
+            if (!creep.state.Tracks.Items[0].Animation.Name.Equals("attack"))
             {
                 SkeletonAnimationController.instance.AnimationCreepAction("roar", creep, "idle");
                 if (PlayerPrefs.GetInt("Audio") == 1)

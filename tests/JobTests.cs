@@ -9,7 +9,12 @@ public class JobTests : Play
     [Fact]
     public void EndlessRunBuildsTheLevelAndEndsWithItsPanel()
     {
-        Run("click UIManager.PressedEndlessBtn", "wait 600");
+        Run("click UIManager.PressedEndlessBtn", "wait 30");
+        Vector3 next = DataManager.instance.curPosPlatform1;   // a coin where the next ground tile goes
+        Spawn<Transform>(DataManager.instance.coins[0], next.x + 0.75f, next.y);
+        Run("wait 20");
+        Assert.True(DataManager.instance.curPosPlatform1.x > next.x + 1);
+        Run("wait 550");
         var hero = Player.instance.transform.position;
         Assert.Contains(Live<PlatformController>(), p => p.CompareTag("Platform") && p.transform.position.x > hero.x + 8);
         Assert.True(DataManager.instance.curTime > 20);
