@@ -100,7 +100,7 @@ public class ArrowController : MonoBehaviour
         if (isBombArrow)
         {
             Manager.instance.EffectArrow(transform.position, effectBomb);
-            foreach (Collider2D col in Physics2D.OverlapCircleAll(transform.position, radiusBomb, (int)layerMaskCreep))
+            foreach (Collider2D col in Physics2D.OverlapCircleAll(transform.position, radiusBomb, layerMaskCreep))
             {
                 // Die() clears isAlive, so a creep found through two of its boxes dies once.
                 CreepController other = col.GetComponentInParent<CreepController>();

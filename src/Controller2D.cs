@@ -53,7 +53,7 @@ public class Controller2D : MonoBehaviour
         {
             // Rays start above the feet, at the x the hero moves to this frame.
             Vector2 origin = new Vector2(bounds.min.x + spacing * i + amount.x, feet + landTolerance);
-            RaycastHit2D hit = Physics2D.Raycast(origin, Vector2.down, rayLength, (int)collisionMask);
+            RaycastHit2D hit = Physics2D.Raycast(origin, Vector2.down, rayLength, collisionMask);
             // A tile whose top is above the ray's start is one the hero is passing through from below.
             if (hit && hit.collider.bounds.max.y <= origin.y)
             {

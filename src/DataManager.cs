@@ -166,7 +166,7 @@ public class DataManager : MonoBehaviour
                     // With a zero direction this tests only the point where the next tile would
                     // go. A tile is built only when no platform is found there, so an occupied slot
                     // never gets a second tile.
-                    RaycastHit2D hitDown = Physics2D.Raycast(new Vector2(curPosPlatform1.x + 0.75f, curPosPlatform1.y), Vector2.zero, 0, (int)layerMaskCheckSpawn);
+                    RaycastHit2D hitDown = Physics2D.Raycast(new Vector2(curPosPlatform1.x + 0.75f, curPosPlatform1.y), Vector2.zero, 0, layerMaskCheckSpawn);
                     if (!hitDown)
                     {
                         SpawnPlatform();
@@ -700,7 +700,7 @@ public class DataManager : MonoBehaviour
                 // Casts down 1 unit from the creep's spawn height at the newest column. The creep
                 // appears only if a collider tagged "Platform" lies within that reach. Over a gap
                 // or an empty row the spawn is dropped, with no retry.
-                RaycastHit2D hit = Physics2D.Raycast((Vector2)(new Vector3(curPosPlatform1.x, obj.GetComponent<CreepController>().PointAppearPlatform1Y, 0)), Vector2.down, 1f, (int)layerMaskCheckSpawn);
+                RaycastHit2D hit = Physics2D.Raycast(new Vector3(curPosPlatform1.x, obj.GetComponent<CreepController>().PointAppearPlatform1Y, 0), Vector2.down, 1f, layerMaskCheckSpawn);
                 if (hit.collider != null && hit.collider.tag.Equals("Platform"))
                 {
                     ObjectPoolExtensions.Spawn(obj, pool, new Vector3(curPosPlatform1.x, obj.GetComponent<CreepController>().PointAppearPlatform1Y, 0));
@@ -708,7 +708,7 @@ public class DataManager : MonoBehaviour
                 break;
 
             case (int)TypePlatform.PLATFORM_2:
-                hit = Physics2D.Raycast((Vector2)new Vector3(curPosPlatform1.x, obj.GetComponent<CreepController>().PointAppearPlatform2Y, 0), Vector2.down, 1f, (int)layerMaskCheckSpawn);
+                hit = Physics2D.Raycast(new Vector3(curPosPlatform1.x, obj.GetComponent<CreepController>().PointAppearPlatform2Y, 0), Vector2.down, 1f, layerMaskCheckSpawn);
                 if (hit.collider != null && hit.collider.tag.Equals("Platform"))
                 {
                     ObjectPoolExtensions.Spawn(obj, pool, new Vector3(curPosPlatform1.x, obj.GetComponent<CreepController>().PointAppearPlatform2Y, 0));
@@ -716,7 +716,7 @@ public class DataManager : MonoBehaviour
                 break;
 
             case (int)TypePlatform.PLATFORM_3:
-                hit = Physics2D.Raycast((Vector2)new Vector3(curPosPlatform1.x, obj.GetComponent<CreepController>().PointAppearPlatform3Y, 0), Vector2.down, 1f, (int)layerMaskCheckSpawn);
+                hit = Physics2D.Raycast(new Vector3(curPosPlatform1.x, obj.GetComponent<CreepController>().PointAppearPlatform3Y, 0), Vector2.down, 1f, layerMaskCheckSpawn);
                 if (hit.collider != null && hit.collider.tag.Equals("Platform"))
                 {
                     ObjectPoolExtensions.Spawn(obj, pool, new Vector3(curPosPlatform1.x, obj.GetComponent<CreepController>().PointAppearPlatform3Y, 0));
@@ -728,7 +728,7 @@ public class DataManager : MonoBehaviour
     public void SpawnBigCreep()
     {
         // Same ground check as the first-row case of SpawnCreepOnPlatform, fixed to bigCreep.
-        RaycastHit2D hitPlatform1 = Physics2D.Raycast((Vector2)(new Vector3(curPosPlatform1.x, bigCreep.GetComponent<CreepController>().PointAppearPlatform1Y, 0)), Vector2.down, 1f, (int)layerMaskCheckSpawn);
+        RaycastHit2D hitPlatform1 = Physics2D.Raycast(new Vector3(curPosPlatform1.x, bigCreep.GetComponent<CreepController>().PointAppearPlatform1Y, 0), Vector2.down, 1f, layerMaskCheckSpawn);
         if (hitPlatform1.collider != null && hitPlatform1.collider.tag.Equals("Platform"))
         {
             ObjectPoolExtensions.Spawn(bigCreep, pool, new Vector3(curPosPlatform1.x, bigCreep.GetComponent<CreepController>().PointAppearPlatform1Y, 0));
@@ -745,7 +745,7 @@ public class DataManager : MonoBehaviour
                 // height read from platform2s[0]. Any collider in layerMaskCheckSpawn at that
                 // point is enough. The heights always come from platform2s[0], whichever prefab
                 // stands at the column. PLATFORM_1 and any other value spawn nothing.
-                RaycastHit2D hitPlatform2 = Physics2D.Raycast(new Vector3(curPosPlatform1.x, platform2s[0].GetComponent<PlatformController>().PointAppearPlatform2Y, 0), Vector2.zero, 0, (int)layerMaskCheckSpawn);
+                RaycastHit2D hitPlatform2 = Physics2D.Raycast(new Vector3(curPosPlatform1.x, platform2s[0].GetComponent<PlatformController>().PointAppearPlatform2Y, 0), Vector2.zero, 0, layerMaskCheckSpawn);
                 if (hitPlatform2.collider != null)
                 {
                     ObjectPoolExtensions.Spawn(traps[rd], pool, new Vector3(curPosPlatform1.x, platform2s[0].GetComponent<PlatformController>().PointAppearPlatform2Y, 0));
@@ -753,7 +753,7 @@ public class DataManager : MonoBehaviour
                 break;
 
             case (int)TypePlatform.PLATFORM_3:
-                RaycastHit2D hitPlatform3 = Physics2D.Raycast(new Vector3(curPosPlatform1.x, platform2s[0].GetComponent<PlatformController>().PointAppearPlatform3Y, 0), Vector2.zero, 0, (int)layerMaskCheckSpawn);
+                RaycastHit2D hitPlatform3 = Physics2D.Raycast(new Vector3(curPosPlatform1.x, platform2s[0].GetComponent<PlatformController>().PointAppearPlatform3Y, 0), Vector2.zero, 0, layerMaskCheckSpawn);
                 if (hitPlatform3.collider != null)
                 {
                     ObjectPoolExtensions.Spawn(traps[rd], pool, new Vector3(curPosPlatform1.x, platform2s[0].GetComponent<PlatformController>().PointAppearPlatform3Y, 0));
