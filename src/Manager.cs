@@ -207,8 +207,8 @@ public class Manager : MonoBehaviour {
 			// The side arrows are the main vector rotated by +diffAngleTrippleArrow and
 			// -diffAngleTrippleArrow degrees, using the standard 2D rotation. For example, at 90
 			// degrees (1, 0) becomes (0, 1) and (0, -1).
-			vt1 = new Vector3(vt.x * Mathf.Cos(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) - vt.y * Mathf.Sin(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), vt.x * Mathf.Sin(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) + vt.y * Mathf.Cos(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), oriTorsoPos[player].z);
-			vt2 = new Vector3(vt.x * Mathf.Cos(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) - vt.y * Mathf.Sin(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), vt.x * Mathf.Sin(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) + vt.y * Mathf.Cos(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), oriTorsoPos[player].z);
+			vt1 = new Vector3(vt.x * Mathf.Cos(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) - vt.y * Mathf.Sin(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), vt.x * Mathf.Sin(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) + vt.y * Mathf.Cos(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), oriTorsoPos[player].z);
+			vt2 = new Vector3(vt.x * Mathf.Cos(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) - vt.y * Mathf.Sin(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), vt.x * Mathf.Sin(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) + vt.y * Mathf.Cos(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), oriTorsoPos[player].z);
 		}
 
 		if (vt.x < 0) {
@@ -460,8 +460,8 @@ public class Manager : MonoBehaviour {
 					torsoTarget[player].position.y + i * -vt.y * ratioSpeedPerVector * Time.fixedDeltaTime - (i - 1) / 2 * gravity * i * Time.fixedDeltaTime * Time.fixedDeltaTime));
 
 					if (Player.instance.isTrippleArrow) {
-						Vector3 vt1 = new Vector3(vt.x * Mathf.Cos(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) - vt.y * Mathf.Sin(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), vt.x * Mathf.Sin(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) + vt.y * Mathf.Cos(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), oriTorsoPos[player].z);
-						Vector3 vt2 = new Vector3(vt.x * Mathf.Cos(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) - vt.y * Mathf.Sin(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), vt.x * Mathf.Sin(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) + vt.y * Mathf.Cos(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), oriTorsoPos[player].z);
+						Vector3 vt1 = new Vector3(vt.x * Mathf.Cos(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) - vt.y * Mathf.Sin(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), vt.x * Mathf.Sin(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) + vt.y * Mathf.Cos(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), oriTorsoPos[player].z);
+						Vector3 vt2 = new Vector3(vt.x * Mathf.Cos(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) - vt.y * Mathf.Sin(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), vt.x * Mathf.Sin(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) + vt.y * Mathf.Cos(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), oriTorsoPos[player].z);
 
 						list1.Add(
 							new Vector3(torsoTarget[player].position.x + i * -vt1.x * ratioSpeedPerVector * Time.fixedDeltaTime,
@@ -487,7 +487,7 @@ public class Manager : MonoBehaviour {
 			if (instance.mode == Mode.Endless) {
 				// The angle is converted to degrees for the cap. Outside the window, the torso
 				// stays at rest and no path is drawn.
-				if (angle * 180 / Mathf.PI < maxAnglePlayerRotate && angle > 0) {
+				if (angle * Mathf.Rad2Deg < maxAnglePlayerRotate && angle > 0) {
 					Player.instance.transform.rotation = Quaternion.identity;
 					torsoTarget[player].localPosition = new Vector3((oriTorsoPos[player].x - centre.x) * Mathf.Cos(angle) - (oriTorsoPos[player].y - centre.y) * Mathf.Sin(angle) + centre.x,
 				 (oriTorsoPos[player].x - centre.x) * Mathf.Sin(angle) + (oriTorsoPos[player].y - centre.y) * Mathf.Cos(angle) + centre.y, oriTorsoPos[player].z);
@@ -497,8 +497,8 @@ public class Manager : MonoBehaviour {
 						torsoTarget[player].position.y + i * -vt.y * ratioSpeedPerVector * Time.fixedDeltaTime - (i - 1) / 2 * gravity * i * Time.fixedDeltaTime * Time.fixedDeltaTime));
 
 						if (Player.instance.isTrippleArrow) {
-							Vector3 vt1 = new Vector3(vt.x * Mathf.Cos(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) - vt.y * Mathf.Sin(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), vt.x * Mathf.Sin(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) + vt.y * Mathf.Cos(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), oriTorsoPos[player].z);
-							Vector3 vt2 = new Vector3(vt.x * Mathf.Cos(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) - vt.y * Mathf.Sin(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), vt.x * Mathf.Sin(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) + vt.y * Mathf.Cos(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), oriTorsoPos[player].z);
+							Vector3 vt1 = new Vector3(vt.x * Mathf.Cos(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) - vt.y * Mathf.Sin(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), vt.x * Mathf.Sin(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) + vt.y * Mathf.Cos(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), oriTorsoPos[player].z);
+							Vector3 vt2 = new Vector3(vt.x * Mathf.Cos(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) - vt.y * Mathf.Sin(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), vt.x * Mathf.Sin(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) + vt.y * Mathf.Cos(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), oriTorsoPos[player].z);
 
 							list1.Add(
 								new Vector3(torsoTarget[player].position.x + i * -vt1.x * ratioSpeedPerVector * Time.fixedDeltaTime,
@@ -536,8 +536,8 @@ public class Manager : MonoBehaviour {
 							torsoTarget[player].position.y + i * -vt.y * ratioSpeedPerVector * Time.fixedDeltaTime - (i - 1) / 2 * gravity * i * Time.fixedDeltaTime * Time.fixedDeltaTime));
 
 					if (Player.instance.isTrippleArrow) {
-						Vector3 vt1 = new Vector3(vt.x * Mathf.Cos(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) - vt.y * Mathf.Sin(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), vt.x * Mathf.Sin(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) + vt.y * Mathf.Cos(Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), oriTorsoPos[player].z);
-						Vector3 vt2 = new Vector3(vt.x * Mathf.Cos(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) - vt.y * Mathf.Sin(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), vt.x * Mathf.Sin(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180) + vt.y * Mathf.Cos(-Mathf.PI * Player.instance.diffAngleTrippleArrow / 180), oriTorsoPos[player].z);
+						Vector3 vt1 = new Vector3(vt.x * Mathf.Cos(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) - vt.y * Mathf.Sin(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), vt.x * Mathf.Sin(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) + vt.y * Mathf.Cos(Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), oriTorsoPos[player].z);
+						Vector3 vt2 = new Vector3(vt.x * Mathf.Cos(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) - vt.y * Mathf.Sin(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), vt.x * Mathf.Sin(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad) + vt.y * Mathf.Cos(-Player.instance.diffAngleTrippleArrow * Mathf.Deg2Rad), oriTorsoPos[player].z);
 
 						list1.Add(
 							new Vector3(torsoTarget[player].position.x + i * -vt1.x * ratioSpeedPerVector * Time.fixedDeltaTime,
