@@ -54,10 +54,10 @@ public abstract class Item : MonoBehaviour
             Move(0.5f);
         }
     }
-    public void Move(float speed)
+    public void Move(float durationPerPoint)
     {
-        // Total time scales with point count: speed 0.5 and 6 points give 3 seconds.
-        transform.DOPath(path.ToArray(), speed * path.Count, PathType.Linear).SetEase(Ease.Linear).SetLoops(1).OnComplete(RecycleItem);
+        // Total time scales with point count: 0.5 s a point and 6 points give 3 seconds.
+        transform.DOPath(path.ToArray(), durationPerPoint * path.Count, PathType.Linear).SetEase(Ease.Linear).SetLoops(1).OnComplete(RecycleItem);
     }
     public void OnStart()
     {
