@@ -61,8 +61,8 @@ public class BigCreep1 : CreepController
                 }
             }
 
-            Collider2D direction = Physics2D.OverlapCircle(pointTocheck.position, radiusToCheck, layerMaskPlayer);
-            if (direction != null)
+            Collider2D playerInReach = Physics2D.OverlapCircle(pointTocheck.position, radiusToCheck, layerMaskPlayer);
+            if (playerInReach != null)
             {
                 SkeletonAnimationController.instance.AnimationCreepAction("attack", creep, "idle");
                 isAttack = true;

@@ -38,8 +38,8 @@ public class FlyAttackCreep : CreepController
         {
             if (!isMove)
             {
-                Collider2D direction = Physics2D.OverlapCircle(pointTocheck.position, 5, layerMaskPlayer);
-                if (direction != null)
+                Collider2D playerInReach = Physics2D.OverlapCircle(pointTocheck.position, 5, layerMaskPlayer);
+                if (playerInReach != null)
                 {
                     if (PlayerPrefs.GetInt("Audio") == 1)
                     {
@@ -51,8 +51,8 @@ public class FlyAttackCreep : CreepController
             }
             else
             {
-                Collider2D direction = Physics2D.OverlapCircle(pointTocheck.position, radiusToCheck, layerMaskPlayer);
-                if (direction != null && !isAttack)
+                Collider2D playerInReach = Physics2D.OverlapCircle(pointTocheck.position, radiusToCheck, layerMaskPlayer);
+                if (playerInReach != null && !isAttack)
                 {
                     SkeletonAnimationController.instance.AnimationCreepAction("attack", creep, "idle");
                     isAttack = true;

@@ -80,8 +80,8 @@ public class FlyCreep : CreepController
                         }
                     }
                 }
-                Collider2D direction = Physics2D.OverlapCircle(pointTocheck.position, radiusToCheck, layerMaskPlayer);
-                if (direction != null)
+                Collider2D playerInReach = Physics2D.OverlapCircle(pointTocheck.position, radiusToCheck, layerMaskPlayer);
+                if (playerInReach != null)
                 {
                     isAttack = true;
                     if (PlayerPrefs.GetInt("Audio") == 1)

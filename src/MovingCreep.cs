@@ -41,12 +41,12 @@ public class MovingCreep : CreepController
 
         if (Manager.instance.isGameRun && isAlive)
         {
-            RaycastHit2D temp = Physics2D.Raycast(transform.position, Vector2.down, 3f, layerGround);
-            if (temp)
+            RaycastHit2D ground = Physics2D.Raycast(transform.position, Vector2.down, 3f, layerGround);
+            if (ground)
             {
-                if (temp.collider.tag.Equals("Bottom"))
+                if (ground.collider.tag.Equals("Bottom"))
                 {
-                    if (temp.distance > 0.1f)
+                    if (ground.distance > 0.1f)
                     {
                         FallDown();
                     }
@@ -62,8 +62,8 @@ public class MovingCreep : CreepController
             }
             if (!isAttack)
             {
-                Collider2D direction = Physics2D.OverlapCircle(pointTocheck.position, radiusToCheck, layerMaskPlayer);
-                if (direction != null)
+                Collider2D playerInReach = Physics2D.OverlapCircle(pointTocheck.position, radiusToCheck, layerMaskPlayer);
+                if (playerInReach != null)
                 {
                     SkeletonAnimationController.instance.AnimationCreepAction("attack", creep, "move");
                     isAttack = true;

@@ -37,8 +37,8 @@ public class NormalCreep : CreepController
 
         if (Manager.instance.isGameRun && isAlive)
         {
-            Collider2D direction = Physics2D.OverlapCircle(pointTocheck.position, radiusToCheck, layerMaskPlayer);
-            if ((direction != null) && (!isAttack))
+            Collider2D playerInReach = Physics2D.OverlapCircle(pointTocheck.position, radiusToCheck, layerMaskPlayer);
+            if ((playerInReach != null) && (!isAttack))
             {
                 SkeletonAnimationController.instance.AnimationCreepAction("attack", creep, "idle");
                 isAttack = true;

@@ -56,8 +56,8 @@ public class ShieldCreep : CreepController
 
         if (Manager.instance.isGameRun && isAlive && !isAttack)
         {
-            Collider2D direction = Physics2D.OverlapCircle(pointTocheck.position, radiusToCheck, layerMaskPlayer);
-            if (direction != null)
+            Collider2D playerInReach = Physics2D.OverlapCircle(pointTocheck.position, radiusToCheck, layerMaskPlayer);
+            if (playerInReach != null)
             {
                 SkeletonAnimationController.instance.AnimationCreepAction("attack", creep, "idle");
                 isAttack = true;
