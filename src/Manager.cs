@@ -572,17 +572,17 @@ public class Manager : MonoBehaviour {
 	public void ClearHintFire() {
 		// Only children tagged HintFire are recycled, so live arrows and effects in the same pool
 		// are kept.
-		foreach (Transform go in pool) {
-			if (go.tag.Equals("HintFire")) {
-				go.gameObject.Recycle();
+		foreach (Transform child in pool) {
+			if (child.tag.Equals("HintFire")) {
+				child.gameObject.Recycle();
 			}
 		}
 	}
 
 	public void RecyclePool() {
 		// Every pooled child is returned, including arrows in flight.
-		foreach (Transform go in pool) {
-			go.gameObject.Recycle();
+		foreach (Transform child in pool) {
+			child.gameObject.Recycle();
 		}
 	}
 
