@@ -14,22 +14,22 @@ public static class Commands
     /// <summary>Runs one command line; what it shows goes to output.</summary>
     public static void Run(string line, TextWriter output)
     {
-        string[] a = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-        if (a.Length == 0 || a[0].StartsWith("#"))
+        string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#"))
         {
             return;
         }
-        switch (a[0])
+        switch (words[0])
         {
             case "click":
-                Click(a[1], a.Length > 2 ? a[2] : null);
+                Click(words[1], words.Length > 2 ? words[2] : null);
                 Engine.Frame();
                 break;
             case "drag":
-                Drag(F(a[1]), F(a[2]), F(a[3]), F(a[4]));
+                Drag(ParseFloat(words[1]), ParseFloat(words[2]), ParseFloat(words[3]), ParseFloat(words[4]));
                 break;
             case "key":
-                var key = Enum.Parse<KeyCode>(a[1]);
+                var key = Enum.Parse<KeyCode>(words[1]);
                 Input.SetKey(key, true);
                 Engine.Frame();
                 Input.SetKey(key, false);
@@ -42,7 +42,7 @@ public static class Commands
                 Engine.Frame();
                 break;
             case "wait":
-                Engine.Frames(int.Parse(a[1]));
+                Engine.Frames(int.Parse(words[1]));
                 break;
             case "print":
                 output.WriteLine(State());
@@ -59,7 +59,7 @@ public static class Commands
         }
     }
 
-    static float F(string s)
+    static float ParseFloat(string s)
     {
         return float.Parse(s, CultureInfo.InvariantCulture);
     }

@@ -28,7 +28,7 @@ namespace UnityEngine
             set { path = value; store = null; }
         }
 
-        static Store S
+        static Store Current
         {
             get
             {
@@ -43,13 +43,13 @@ namespace UnityEngine
         {
             string full = Path.GetFullPath(FilePath), tmp = full + ".tmp";
             Directory.CreateDirectory(Path.GetDirectoryName(full));
-            File.WriteAllText(tmp, JsonSerializer.Serialize(S, options));
+            File.WriteAllText(tmp, JsonSerializer.Serialize(Current, options));
             File.Move(tmp, full, true);
         }
 
-        public static int GetInt(string key, int defaultValue = 0) => S.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static void SetInt(string key, int value) { S.ints[key] = value; Save(); }
-        public static bool HasKey(string key) => S.ints.ContainsKey(key);
+        public static int GetInt(string key, int defaultValue = 0) => Current.ints.TryGetValue(key, out int v) ? v : defaultValue;
+        public static void SetInt(string key, int value) { Current.ints[key] = value; Save(); }
+        public static bool HasKey(string key) => Current.ints.ContainsKey(key);
         public static void DeleteAll() { store = new Store(); Save(); }
     }
 }
