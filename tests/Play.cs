@@ -27,7 +27,7 @@ public abstract class Play : IDisposable
     /// <summary>A second launch: the scene is built again, PlayerPrefs stay.</summary>
     protected static void Relaunch()
     {
-        PlayerPrefs.FilePath = PlayerPrefs.FilePath;
+        PlayerPrefs.FilePath = PlayerPrefs.FilePath;   // setting the path drops the cached values, so the launch reads the file
         GameScene.Load();
     }
 

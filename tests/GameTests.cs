@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>One test for each thing the game does (run, hunt, aim, creeps, pick-ups, keys, missions, shop, language, rate, hero, sound, pause), each started the way a player starts it.</summary>
-public class JobTests : Play
+public class GameTests : Play
 {
     [Fact]
     public void EndlessRunBuildsTheLevelAndEndsWithItsPanel()
